@@ -66,7 +66,8 @@ namespace Tests
                 Log.Error("failed");
                 Log.Information("info");
                 Log.Warning("warning");
-                Log.Fatal("fatal");
+                Log.Fatal(exception, "fatal");
+                Log.Warning(exception, "warning");
 
                 Assert.Equal(new[]
                 {
@@ -74,8 +75,9 @@ namespace Tests
                     "ERROR failed",
                     "INFO info",
                     "WARN warning",
-                    "WARN fatal",
-                }, Lines.Skip(1).Take(5));
+                    $"ERROR fatal {exception}",
+                    $"WARN warning {exception}",
+                }, Lines.Skip(1).Take(6));
             }
         }
 

@@ -14,16 +14,19 @@ namespace Plugin.LogEventSinks
         }
 
         /// <summary>
-        /// Maps Serilog levels onto the terminal log, which has only Error, Info and Warn.
+        /// Maps Serilog levels onto the terminal log, which has only Error, Info and Warn: Fatal goes
+        /// to Error, and below Error an exception is written after the message.
         /// </summary>
         public void Emit(LogEvent logEvent)
         {
-            var renderMessage = logEvent.RenderMessage(_formatProvider);
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            var renderMessage = logEvent.Level < LogEventLevel.Error && logEvent.Exception != null
+                ? $"{logEvent.RenderMessage(_formatProvider)} {logEvent.Exception}"
+                : logEvent.RenderMessage(_formatProvider);
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 Resto.Front.Api.PluginContext.Log.Error(renderMessage, logEvent.Exception);
             }
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
             {
                 Resto.Front.Api.PluginContext.Log.Error(renderMessage);
             }
